@@ -1,0 +1,28 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class SM_UVScroller : MonoBehaviour
+{
+    public int targetMaterialSlot;
+    public float speedY;
+    public float speedX;
+    
+    float timeWentX;
+    float timeWentY;
+    
+    public SM_UVScroller() => speedY = 0.5f;
+
+    public virtual void Start()
+    {
+    }
+
+    public virtual void Update()
+    {
+        timeWentY += Time.deltaTime * speedY;
+        timeWentX += Time.deltaTime * speedX;
+        // targetMaterialSlot must index renderer.materials. The offsets grow without bound, and
+        // the texture's wrap mode decides how they repeat.
+        renderer.materials[targetMaterialSlot].SetTextureOffset("_MainTex", new Vector2(timeWentX, timeWentY));
+    }
+}
