@@ -51,13 +51,12 @@ public static class Program
 		if (playerObject != null)
 		{
 			var player = playerObject.GetComponent<PlayerScript>();
-			var health = Find<HealthBarScript>("PlayerHealthBar");
 			var meter = Find<SpecialMeterScript>("SpecialMeterGroup");
 			string scripts = string.Join(",", new MonoBehaviour[] { player, playerObject.GetComponent<IntroScript>(),
 				playerObject.GetComponent<SpecialScript>(), playerObject.GetComponent<DeathScript>() }
 				.Where(s => s != null && s.enabled).Select(s => s.GetType().Name));
 			string blades = string.Join(",", player.Blades.Where(b => b.active).Select(b => b.name));
-			parts.Add($"player {playerObject.transform.position} hp {(health != null ? health.Health : 100):0} meter {meter?.Meter:0} exp {player.EXP} scripts {scripts} blades {blades}");
+			parts.Add($"player {playerObject.transform.position} hp {(player.HealthBar != null ? player.HealthBar.Health : 100):0} meter {meter?.Meter:0} exp {player.EXP} scripts {scripts} blades {blades}");
 		}
 		var camera = Find<CameraScript>("Main Camera");
 		if (camera != null) parts.Add($"camera {camera.transform.position} fx {(camera.TonemappingScript.enabled ? "on" : "off")}");
@@ -72,7 +71,7 @@ public static class Program
 		string clones = string.Join(" ", Engine.Objects.Where(o => o.name.EndsWith("(Clone)")).GroupBy(o => o.name).Select(g => $"{g.Key}x{g.Count()}"));
 		if (clones != "") parts.Add("clones " + clones);
 		parts.Add("labels " + string.Join(" ", Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<UILabel>())
-			.Where(l => l != null && ShownAlpha(l) > 0).Select(l => $"\"{l.text}\"")));
+			.Where(l => l != null && ShownAlpha(l) > 0).Select(l => $"\"{l.text}\"" + (ShownAlpha(l) < 0.995f ? $"~{ShownAlpha(l):0.00}" : ""))));
 		var results = Find<ResultsScript>("Results");
 		if (results != null && results.Clear && results.RankTexture.mainTexture != null && results.RankTexture.color.a > 0)
 			parts.Add("rank " + results.RankTexture.mainTexture.name);

@@ -155,7 +155,7 @@ namespace UnityEngine
 		}
 
 		// Two enabled colliders on active objects that start to overlap send OnTriggerEnter to every
-		// script of each object, disabled ones included.
+		// script of each collider's object, disabled ones included.
 		static void Triggers()
 		{
 			SphereCollider[] live = components.OfType<SphereCollider>().Where(c => c.enabled && Runs(c)).ToArray();
@@ -171,15 +171,22 @@ namespace UnityEngine
 			touching = now;
 			foreach (var (a, b) in entered)
 			{
-				SendTrigger(a.gameObject, b);
-				SendTrigger(b.gameObject, a);
+				SendTrigger(a, b);
+				SendTrigger(b, a);
 			}
 		}
 
-		static void SendTrigger(GameObject gameObject, Collider other)
+		// As in the engine, a collider on a child of a Rigidbody's object also reports to that object
+		// (the player's dash, dive, scythe and special hitboxes report to the player).
+		static void SendTrigger(Collider collider, Collider other)
 		{
-			foreach (Component component in gameObject.components.ToArray())
-				if (component is MonoBehaviour script && !script.destroyed) Send(script, "OnTriggerEnter", other);
+			var targets = new List<GameObject> { collider.gameObject };
+			if (collider.GetComponent<Rigidbody>() == null)
+				for (Transform t = collider.transform.parent; t != null; t = t.parent)
+					if (t.GetComponent<Rigidbody>() != null) { targets.Add(t.gameObject); break; }
+			foreach (GameObject target in targets)
+				foreach (Component component in target.components.ToArray())
+					if (component is MonoBehaviour script && !script.destroyed) Send(script, "OnTriggerEnter", other);
 		}
 
 		static void Send(MonoBehaviour script, string message, params object[] arguments)
