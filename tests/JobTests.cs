@@ -14,9 +14,10 @@ public class JobTests
 		var screen = Find<HowToPlayScript>("HowToPlay");
 		Frames(30);
 		Assert.InRange(screen.Panel.alpha, 0.4f, 0.6f);
+		Frames(40);
 		Press("LightAttack");
 		Assert.False(screen.FadeOut);
-		Frames(60);
+		Frames(20);
 		Assert.True(screen.ReadyToStart);
 		Frames(20);
 		Assert.True(screen.FadeX);
@@ -325,12 +326,12 @@ public class JobTests
 		Assert.False(player.enabled);
 		Assert.Null(GameObject.Find("PlayerHUD"));
 		Assert.Equal(1, results.Panel.alpha);
-		Frames(90);
+		Frames(150);
 		var camera = Find<CameraScript>("Main Camera");
 		Assert.True(Vector3.Distance(camera.transform.position, player.transform.position + new Vector3(0.75f, 1, -2.5f)) < 0.1f);
 		Press("LightAttack");
 		Assert.False(results.FadeOut);
-		Frames(120);
+		Frames(60);
 		Assert.Equal("60", results.ExpNumber.text);
 		Assert.Equal("12", results.SoulsNumber.text);
 		Assert.Equal(player.ClearTime, results.TimeNumber.text);
