@@ -58,8 +58,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t) => Engine.ScheduleDestroy(obj, t);
 
 		internal Object Copy() => (Object)MemberwiseClone();
-		public override bool Equals(object other) => ReferenceEquals(this, other);
-		public override int GetHashCode() => base.GetHashCode();
 	}
 
 	public class GameObject : Object
