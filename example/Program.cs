@@ -44,7 +44,7 @@ public static class Program
 	static T Find<T>(string name) where T : Component => GameObject.Find(name)?.GetComponent<T>();
 
 	/// <summary>One line of what the screen shows now.</summary>
-	public static string Status()
+	static string Status()
 	{
 		var parts = new List<string> { $"[{Application.loadedLevelName} t={Time.time:0.00} x{Time.timeScale:0.0}]" };
 		GameObject playerObject = GameObject.Find("Player");
@@ -79,7 +79,7 @@ public static class Program
 	}
 
 	/// <summary>A widget shows with its alpha times that of the UIPanel above it, if any, unless it or a parent is scaled to nothing.</summary>
-	public static float ShownAlpha(UIWidget widget)
+	static float ShownAlpha(UIWidget widget)
 	{
 		float alpha = widget.color.a;
 		UIPanel panel = null;
