@@ -41,7 +41,7 @@ namespace UnityEngine
 	{
 		public Material[] materials = { new Material() };
 		public Material material { get => materials[0]; set => materials[0] = value; }
-		internal override Component CloneFor(GameObject owner) =>
+		internal override Component CloneFor() =>
 			new Renderer { materials = System.Array.ConvertAll(materials, m => m.Clone()) };
 	}
 
@@ -122,7 +122,7 @@ namespace UnityEngine
 				if (state.enabled) state.time += deltaTime * state.speed;
 		}
 
-		internal override Component CloneFor(GameObject owner)
+		internal override Component CloneFor()
 		{
 			var copy = (Animation)Copy();
 			copy.states = new Dictionary<string, AnimationState>();

@@ -123,7 +123,7 @@ namespace UnityEngine
 			map[this] = clone;
 			foreach (Component component in components)
 			{
-				Component copy = component.CloneFor(clone);
+				Component copy = component.CloneFor();
 				map[component] = copy;
 				clone.Attach(copy);
 				if (copy is Transform t) clone.transform = t;
@@ -151,7 +151,7 @@ namespace UnityEngine
 		public Renderer renderer => gameObject.renderer;
 		public AudioSource audio => gameObject.audio;
 
-		internal virtual Component CloneFor(GameObject owner) => (Component)Copy();
+		internal virtual Component CloneFor() => (Component)Copy();
 	}
 
 	public class Behaviour : Component
@@ -220,7 +220,7 @@ namespace UnityEngine
 		public void Translate(Vector3 translation) => position += rotation * translation;
 		public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
 
-		internal override Component CloneFor(GameObject owner) =>
+		internal override Component CloneFor() =>
 			new Transform { localPosition = localPosition, localRotation = localRotation, localScale = localScale };
 	}
 }
