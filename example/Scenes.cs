@@ -239,7 +239,8 @@ public static class Scenes
 		GameObject character = Make("Character", playerObject.transform);
 		Model(character, "intro1", ("intro1", 2), ("jump", 0.7f), ("land", 0.3f), ("dashAttack", 0.7f), ("hitReact1", 1), ("hitReact2", 1),
 			("swordStrike1", 0.4f), ("swordStrike2", 0.4f), ("swordStrike3", 0.4f), ("swordStrike4", 0.4f), ("swordStrike5", 0.5f),
-			("launcher", 0.5f), ("heavySwordStrike1", 0.9f), ("heavySwordStrike2", 0.9f), ("heavyLauncher", 1), ("diveAttack", 0.6f), ("death", 3));
+			("launcher", 0.5f), ("heavySwordStrike1", 0.9f), ("heavySwordStrike2", 0.9f), ("heavySwordStrike3", 0.9f), ("heavySwordStrike4", 0.9f),
+			("heavyLauncher", 1), ("diveAttack", 0.6f), ("death", 3));
 		// The scythe hangs from the hand, in front of the body; the intro turns it from 90 to 0.
 		GameObject hand = Make("Hand", character.transform, 0, 1.2f, 0.6f);
 		GameObject scythe = Make("Scythe", hand.transform, 0, -0.06295667f, 0);

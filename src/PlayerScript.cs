@@ -729,7 +729,7 @@ public class PlayerScript : MonoBehaviour {
 						AttackAnim = "swordStrike3";
 						AttackRange = 1;
 					}
-					else AttackAnim = "heavySwordStrike1";
+					else AttackAnim = "heavySwordStrike3";
 					Character.animation.Play(AttackAnim);
 					Attacks += 1;
 				}
@@ -740,7 +740,7 @@ public class PlayerScript : MonoBehaviour {
 						AttackAnim = "swordStrike4";
 						AttackRange = 1;
 					}
-					else AttackAnim = "heavySwordStrike2";
+					else AttackAnim = "heavySwordStrike4";
 					Character.animation.Play(AttackAnim);
 					Attacks += 1;
 				}

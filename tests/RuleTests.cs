@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -138,12 +139,15 @@ public class RuleTests
 		Frames(1);
 		Assert.Equal(190, enemy.Health);
 		Frames(19);
+		var clips = new List<string>();
 		for (int strike = 2; strike <= 5; strike++)
 		{
 			PutInFront(enemy).enabled = false;
 			Press("HeavyAttack");
+			clips.Add(player.AttackAnim);
 			Frames(48);
 		}
+		Assert.Equal(new[] { "heavySwordStrike2", "heavySwordStrike3", "heavySwordStrike4", "heavyLauncher" }, clips);
 		Assert.Equal(5, player.Attacks);
 		Assert.Equal(150, enemy.Health);
 		Assert.True(enemy.Launched);
