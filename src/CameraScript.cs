@@ -20,7 +20,6 @@ public class CameraScript : MonoBehaviour {
 	}
 	
 	public virtual void LateUpdate(){
-		bool ScriptTonemapping = true;
 		
 		// While Intro is set, the camera and the keys below do nothing.
 		if(!Intro){
@@ -58,7 +57,7 @@ public class CameraScript : MonoBehaviour {
 				if(Input.GetKeyDown("0")){
 					// All five effects follow the tonemapping state, so they always switch
 					// together.
-					if(TonemappingScript.enabled==ScriptTonemapping){
+					if(TonemappingScript.enabled){
 						TonemappingScript.enabled = false;
 						SSAOScript.enabled = false;
 						BloomScript.enabled = false;

@@ -74,7 +74,6 @@ public class EnemyScript : MonoBehaviour {
 	
 	public virtual void Update ()
 	{
-		bool Yes = true;
 		if (!Dying)
 		{
 			Quaternion PlayerRotation;
@@ -97,9 +96,9 @@ public class EnemyScript : MonoBehaviour {
 					this.Distance = Vector3.Distance(this.Player.transform.position, this.transform.position);
 					// The state blocks are plain ifs in sequence, so a state switched on earlier
 					// in the frame also runs its block in that same frame.
-					if (this.Aggro == Yes)
+					if (this.Aggro)
 					{
-						if (this.Approach == Yes)
+						if (this.Approach)
 						{
 							if (this.Distance > 5)
 							{
@@ -118,7 +117,7 @@ public class EnemyScript : MonoBehaviour {
 								this.Telegraph = true;
 							}
 						}
-						if (this.Telegraph == Yes)
+						if (this.Telegraph)
 						{
 							this.Character.animation.CrossFade("shieldBlock");
 							TeleTimer += Time.deltaTime;
@@ -129,7 +128,7 @@ public class EnemyScript : MonoBehaviour {
 								this.Attack = true;
 							}
 						}
-						if (this.Attack == Yes)
+						if (this.Attack)
 						{
 							this.Character.animation.CrossFade("swordStrike2");
 							AttackTimer += Time.deltaTime;
@@ -152,7 +151,7 @@ public class EnemyScript : MonoBehaviour {
 								Withdraw = true;
 							}					
 						}
-						if (Withdraw == Yes)
+						if (Withdraw)
 						{
 							// Negative speed plays the walk backwards while backing off.
 							this.Character.animation["walkSword"].speed = -1f;
@@ -166,7 +165,7 @@ public class EnemyScript : MonoBehaviour {
 								Wait = true;
 							}
 						}
-						if (Wait == Yes)
+						if (Wait)
 						{
 							Character.animation.CrossFade("swordStance");
 							WaitTimer += Time.deltaTime;
@@ -177,7 +176,7 @@ public class EnemyScript : MonoBehaviour {
 								Strafe = true;
 							}
 						}
-						if (Strafe == Yes)
+						if (Strafe)
 						{
 							if (this.StrafeDirection == 1)
 							{
@@ -203,7 +202,7 @@ public class EnemyScript : MonoBehaviour {
 								WaitAgain = true;
 							}
 						}
-						if (WaitAgain == Yes)
+						if (WaitAgain)
 						{
 							Character.animation.CrossFade("swordStance");
 							WaitAgainTimer += Time.deltaTime;
@@ -374,7 +373,6 @@ public class EnemyScript : MonoBehaviour {
 	
 	public virtual void OnTriggerEnter (Collider other)
 	{
-		bool Yes = true;
 		// Hits are ignored while bouncing on the ground or dying. Each hit costs 10 health.
 		if (!this.GroundBouncing && !this.Dying && other.tag == "PlayerHitbox")
 		{
@@ -429,7 +427,7 @@ public class EnemyScript : MonoBehaviour {
 					
 				this.HitReactTimer = 0.2f;
 			}
-			else if(this.NewHitboxScript.Launcher == Yes)
+			else if(this.NewHitboxScript.Launcher)
 			{
 				// A launched enemy becomes the player's chase target, unless it was grounded with
 				// no health left.
@@ -457,7 +455,7 @@ public class EnemyScript : MonoBehaviour {
 			
 			// The meter only fills while the player script is enabled. The results screen disables
 			// it.
-			if (this.Player.enabled == Yes)
+			if (this.Player.enabled)
 			{
 				this.SpecialMeter.Meter = this.SpecialMeter.Meter + 1;
 				this.SpecialMeter.UpdateBars();

@@ -71,7 +71,6 @@ public class EnemySpawnerScript : MonoBehaviour {
 	
 	public virtual void Update ()
 	{
-		bool Yes = true;
 		// Living enemies are recounted each frame, and the next wave spawns when none are left.
 		// Destroyed enemies compare as null. This loop never spawns the first wave, since it waits
 		// for Spawned to be above 0.
@@ -86,7 +85,7 @@ public class EnemySpawnerScript : MonoBehaviour {
 			EnemiesAlive = 0;
 		}
 		
-		if (SlowMotion == Yes)
+		if (SlowMotion)
 		{
 			SlowMotionTimer += Time.deltaTime;
 			// The flash fades at 10 alpha per second.
@@ -140,7 +139,7 @@ public class EnemySpawnerScript : MonoBehaviour {
 		}
 		// Results wait for the player to land and the banner to finish. Disabling the player and
 		// this object makes this run only once.
-		if (EndGame == Yes && this.Player.enabled == Yes)
+		if (EndGame && this.Player.enabled)
 		{
 			if (this.Player.transform.position.y == 0)
 			{
@@ -209,8 +208,7 @@ public class EnemySpawnerScript : MonoBehaviour {
 	
 	public virtual void ClearCheck ()
 	{
-		bool Yes = true;
-		if (Cleared == Yes)
+		if (Cleared)
 		{
 			// This finds only active objects named like an instantiated Soul clone. The end waits
 			// until every soul is gone.

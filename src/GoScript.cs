@@ -8,10 +8,9 @@ public class GoScript : MonoBehaviour {
 	
 	public virtual void Update ()
 	{
-		bool Yes = true;
 		// Three blinks, a third of a second on and a third off each, over two seconds. The prompt
 		// then stays hidden with the timer reset for the next wave.
-		if (Blink == Yes)
+		if (Blink)
 		{
 			BlinkTimer += Time.deltaTime;
 			if (this.BlinkTimer < 0.33333f)

@@ -92,7 +92,6 @@ public class ResultsScript : MonoBehaviour
 	/// </summary>
 	public void UpdateText() 
 	{
-		bool TRUE = true;
 		ExpNumber.text = string.Empty + Player.EXP;
 		SoulsNumber.text = string.Empty + SoulCounter.Souls;
 		TimeNumber.text = Player.ClearTime;
@@ -107,7 +106,7 @@ public class ResultsScript : MonoBehaviour
 		
 		// One point each for no damage, under 60 seconds, and a combo above 99; e.g. no damage
 		// plus a 120-hit combo gives 2, an A.
-		if(Player.NoDamage == TRUE)
+		if(Player.NoDamage)
 			Rank += 1;
 		
 		if(Player.GameTime < 60)
@@ -129,8 +128,7 @@ public class ResultsScript : MonoBehaviour
 	
 	public void Update() 
 	{
-		bool TRUE = true;
-		if(Clear == TRUE)
+		if(Clear)
 		{
 			Vector3 position = this.transform.localPosition;
 			position.x = Mathf.Lerp(position.x, 0, Time.deltaTime * 5);
@@ -172,7 +170,7 @@ public class ResultsScript : MonoBehaviour
 				else if(ClearTimer < 1.8f)
 					SetAlpha(TimeNumber, 1);
 				else if(ClearTimer < 1.9f)
-					if(Player.NoDamage == TRUE)
+					if(Player.NoDamage)
 						SetAlpha(NoDamageClear, 1);
 					else
 						NoDamageClear.color = new Color(1, 1, 1, 0.25f);
@@ -209,7 +207,7 @@ public class ResultsScript : MonoBehaviour
 			}
 			
 			// Checked outside the timer branch so the fade keeps running every frame once started.
-			if(FadeOut == TRUE)
+			if(FadeOut)
 			{
 				SetAlpha(Darkness, Darkness.color.a + Time.deltaTime);
 				Jukebox.volume -= Time.deltaTime;
