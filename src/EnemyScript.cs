@@ -82,10 +82,9 @@ public class EnemyScript : MonoBehaviour {
 			{
 				// Grounded enemies stay at y 0, because the hit code tests y == 0 exactly to tell
 				// ground from air.
-				int ZeroHeight = 0;
-				Vector3 ZeroHeightTemp = transform.position;
-				ZeroHeightTemp.y = ZeroHeight;
-				transform.position = ZeroHeightTemp;
+				Vector3 GroundPosition = transform.position;
+				GroundPosition.y = 0;
+				transform.position = GroundPosition;
 				// Zero means not reacting to a hit. Any other value, including the negative one
 				// left over after a launch, runs the hit-react branch below.
 				if (this.HitReactTimer == 0)
@@ -284,10 +283,9 @@ public class EnemyScript : MonoBehaviour {
 					// ground bounce, which also blocks further hits.
 					if (this.transform.position.y < 0)
 					{
-						int ZeroHeight = 0;
-						Vector3 ZeroHeightTemp = transform.position;
-						ZeroHeightTemp.y = ZeroHeight;
-						transform.position = ZeroHeightTemp;
+						Vector3 GroundPosition = transform.position;
+						GroundPosition.y = 0;
+						transform.position = GroundPosition;
 						Instantiate(this.GroundImpact, this.transform.position + Vector3.up * 0.1f, Quaternion.identity);
 						this.Character.animation.Play("groundBounce");
 						this.Character.animation.Stop("knockUp");
@@ -323,31 +321,27 @@ public class EnemyScript : MonoBehaviour {
 			// wave.
 			if (this.transform.position.x > this.Player.RightLimit)
 			{
-				int NewX = this.Player.RightLimit;
-				Vector3 NewXTemp = this.transform.position;
-				NewXTemp.x = NewX;
-				this.transform.position = NewXTemp;
+				Vector3 LimitedPosition = this.transform.position;
+				LimitedPosition.x = this.Player.RightLimit;
+				this.transform.position = LimitedPosition;
 			}
 			else if (this.transform.position.x < this.Player.LeftLimit)
 			{
-				int NewX = this.Player.LeftLimit;
-				Vector3 NewXTemp = this.transform.position;
-				NewXTemp.x = NewX;
-				this.transform.position = NewXTemp;
+				Vector3 LimitedPosition = this.transform.position;
+				LimitedPosition.x = this.Player.LeftLimit;
+				this.transform.position = LimitedPosition;
 			}
 			if (this.transform.position.z > this.Player.BackgroundLimit)
 			{
-				float NewZ = this.Player.BackgroundLimit;
-				Vector3 NewZTemp = this.transform.position;
-				NewZTemp.z = NewZ;
-				this.transform.position = NewZTemp;
+				Vector3 LimitedPosition = this.transform.position;
+				LimitedPosition.z = this.Player.BackgroundLimit;
+				this.transform.position = LimitedPosition;
 			}
 			else if (this.transform.position.z < this.Player.ForegroundLimit)
 			{
-				float NewZ = this.Player.ForegroundLimit;
-				Vector3 NewZTemp = this.transform.position;
-				NewZTemp.z = NewZ;
-				this.transform.position = NewZTemp;
+				Vector3 LimitedPosition = this.transform.position;
+				LimitedPosition.z = this.Player.ForegroundLimit;
+				this.transform.position = LimitedPosition;
 			}
 		}
 		else
@@ -393,18 +387,16 @@ public class EnemyScript : MonoBehaviour {
 				// flinch pose.
 				if (this.Reaction == 0)
 				{
-					int Reverse = -1;
-					Vector3 ReverseTemp = this.Character.transform.localScale;
-					ReverseTemp.x = Reverse;
-					this.Character.transform.localScale = ReverseTemp;
+					Vector3 ModelScale = this.Character.transform.localScale;
+					ModelScale.x = -1;
+					this.Character.transform.localScale = ModelScale;
 					this.Reaction = 1;
 				}
 				else
 				{
-					int Normal = 1;
-					Vector3 NormalTemp = this.Character.transform.localScale;
-					NormalTemp.x = Normal;
-					this.Character.transform.localScale = NormalTemp;
+					Vector3 ModelScale = this.Character.transform.localScale;
+					ModelScale.x = 1;
+					this.Character.transform.localScale = ModelScale;
 					this.Reaction = 0;
 				}
 				Character.animation.Stop("die2");

@@ -150,10 +150,9 @@ public class EnemySpawnerScript : MonoBehaviour {
 					this.Player.transform.eulerAngles = new Vector3(0, 135, 0);
 					this.Player.Character.animation.CrossFade("intro3");
 					this.Player.enabled = false;
-					int PlayerRotation = 45;
-					Vector3 PlayerRotationTemp = this.Scythe.transform.localEulerAngles;
-					PlayerRotationTemp.y = PlayerRotation;
-					this.Scythe.transform.localEulerAngles = PlayerRotationTemp;
+					Vector3 ScytheAngles = this.Scythe.transform.localEulerAngles;
+					ScytheAngles.y = 45;
+					this.Scythe.transform.localEulerAngles = ScytheAngles;
 					HitCounter.active = false;
 					PlayerHUD.active = false;
 					EnemyHUD.active = false;
@@ -170,10 +169,9 @@ public class EnemySpawnerScript : MonoBehaviour {
 	
 	public virtual void Spawn()
 	{
-		int Enable = 1;
-		Vector3 o1 = EnemyHUD.transform.localPosition;
-		o1.y = Enable;
-		EnemyHUD.transform.localPosition = o1;
+		Vector3 EnemyHUDPosition = EnemyHUD.transform.localPosition;
+		EnemyHUDPosition.y = 1;
+		EnemyHUD.transform.localPosition = EnemyHUDPosition;
 		// Wave runs from 1 to Waves. Waves 2 and 3 open the arena further right and blink the go
 		// prompt.
 		if (this.Wave < this.Waves + 1)
@@ -228,10 +226,9 @@ public class EnemySpawnerScript : MonoBehaviour {
 			if(EnemiesKilled == WaveSize)
 			{
 				EvilPunishedPanel.alpha = 1;
-				int Bright = 1;
-				Color BrightTemp = Lightness.color;
-				BrightTemp.a = Bright;
-				Lightness.color = BrightTemp;
+				Color LightnessColor = Lightness.color;
+				LightnessColor.a = 1;
+				Lightness.color = LightnessColor;
 				Time.timeScale = 0.1f;
 				SlowMotion = true;
 			}

@@ -12,18 +12,16 @@ public class HealthBarScript : MonoBehaviour {
 	
 	public virtual void UpdateBar ()
 	{
-		int ZeroHeight = 0;
-		Vector3 ZeroHeightTemp = this.transform.parent.transform.localPosition;
-		ZeroHeightTemp.y = ZeroHeight;
-		this.transform.parent.transform.localPosition = ZeroHeightTemp;
+		Vector3 HUDPosition = this.transform.parent.localPosition;
+		HUDPosition.y = 0;
+		this.transform.parent.localPosition = HUDPosition;
 		// Overkill is clamped so the bar never goes negative. For example, 30 of 100 health sets
 		// the x scale to 0.3.
 		if (this.Health < 0)
 			this.Health = 0;
-		float HealthRatio = this.Health / this.MaxHealth;
-		Vector3 HealthRatioTemp = this.transform.localScale;
-		HealthRatioTemp.x = HealthRatio;
-		this.transform.localScale = HealthRatioTemp;
+		Vector3 BarScale = this.transform.localScale;
+		BarScale.x = this.Health / this.MaxHealth;
+		this.transform.localScale = BarScale;
 	}
 	
 	public virtual void Main ()

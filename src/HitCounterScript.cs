@@ -49,9 +49,7 @@ public class HitCounterScript : MonoBehaviour {
 			NumberLabel.color = new Color(1,1,1,1);
 			NumberLabel.text = string.Empty + Hits;
 			
-			int newY = 0;
-			
-			transform.localPosition = new Vector3(transform.localPosition.x, newY, transform.localPosition.z);
+			transform.localPosition = new Vector3(transform.localPosition.x, 0, transform.localPosition.z);
 			
 			Panel.alpha = 1;
 		}
