@@ -239,91 +239,76 @@ public class SpecialMeterScript : MonoBehaviour
         // 1 and 0.5.
         if (BarsUnlocked == 1)
         {
-            float BarW1 = Meter / MaxMeter;
             Vector3 scale1 = Bar1.localScale;
-            scale1.x = BarW1;
+            scale1.x = Meter / MaxMeter;
             Bar1.localScale = scale1;
         }
 
         else if (BarsUnlocked == 2)
         {
-            float BarW1 = Meter / (MaxMeter - 20);
             Vector3 scale1 = Bar1.localScale;
-            scale1.x = BarW1;
+            scale1.x = Meter / (MaxMeter - 20);
             Bar1.localScale = scale1;
             
-            float BarW2 = (Meter - 20) / (MaxMeter - 20);
             Vector3 scale2 = Bar2.localScale;
-            scale2.x = BarW2;
+            scale2.x = (Meter - 20) / (MaxMeter - 20);
             Bar2.localScale = scale2;
         }
 
         else if (BarsUnlocked == 3)
         {
-            float BarW1 = Meter / (MaxMeter - 40);
             Vector3 scale1 = Bar1.localScale;
-            scale1.x = BarW1;
+            scale1.x = Meter / (MaxMeter - 40);
             Bar1.localScale = scale1;
             
-            float BarW2 = (Meter - 20) / (MaxMeter - 40);
             Vector3 scale2 = Bar2.localScale;
-            scale2.x = BarW2;
+            scale2.x = (Meter - 20) / (MaxMeter - 40);
             Bar2.localScale = scale2;
             
-            float BarW3 = (Meter - 40) / (MaxMeter - 40);
             Vector3 scale3 = Bar3.localScale;
-            scale3.x = BarW3;
+            scale3.x = (Meter - 40) / (MaxMeter - 40);
             Bar3.localScale = scale3;
         }
 
         else if (BarsUnlocked == 4)
         {
-            float BarW1 = Meter / (MaxMeter - 60);
             Vector3 scale1 = Bar1.localScale;
-            scale1.x = BarW1;
+            scale1.x = Meter / (MaxMeter - 60);
             Bar1.localScale = scale1;
             
-            float BarW2 = (Meter - 20) / (MaxMeter - 60);
             Vector3 scale2 = Bar2.localScale;
-            scale2.x = BarW2;
+            scale2.x = (Meter - 20) / (MaxMeter - 60);
             Bar2.localScale = scale2;
             
-            float BarW3 = (Meter - 40) / (MaxMeter - 60);
             Vector3 scale3 = Bar3.localScale;
-            scale3.x = BarW3;
+            scale3.x = (Meter - 40) / (MaxMeter - 60);
             Bar3.localScale = scale3;
             
-            float BarW4 = (Meter - 60) / (MaxMeter - 60);
             Vector3 scale4 = Bar4.localScale;
-            scale4.x = BarW4;
+            scale4.x = (Meter - 60) / (MaxMeter - 60);
             Bar4.localScale = scale4;
         }
 
         else if (BarsUnlocked == 5)
         {
-            float BarW1 = Meter / (MaxMeter - 80);
             Vector3 scale1 = Bar1.localScale;
-            scale1.x = BarW1;
+            scale1.x = Meter / (MaxMeter - 80);
             Bar1.localScale = scale1;
             
-            float BarW2 = (Meter - 20) / (MaxMeter - 80);
             Vector3 scale2 = Bar2.localScale;
-            scale2.x = BarW2;
+            scale2.x = (Meter - 20) / (MaxMeter - 80);
             Bar2.localScale = scale2;
             
-            float BarW3 = (Meter - 40) / (MaxMeter - 80);
             Vector3 scale3 = Bar3.localScale;
-            scale3.x = BarW3;
+            scale3.x = (Meter - 40) / (MaxMeter - 80);
             Bar3.localScale = scale3;
             
-            float BarW4 = (Meter - 60) / (MaxMeter - 80);
             Vector3 scale4 = Bar4.localScale;
-            scale4.x = BarW4;
+            scale4.x = (Meter - 60) / (MaxMeter - 80);
             Bar4.localScale = scale4;
             
-            float BarW5 = (Meter - 80) / (MaxMeter - 80);
             Vector3 scale5 = Bar5.localScale;
-            scale5.x = BarW5;
+            scale5.x = (Meter - 80) / (MaxMeter - 80);
             Bar5.localScale = scale5;
         }
 

@@ -53,9 +53,8 @@ public class SpecialScript : MonoBehaviour
 
             if (Timer > 4.5f)
             {
-                float scytheY = Mathf.Lerp(Scythe.transform.localPosition.y, -0.06295667f, Time.deltaTime * 10);
                 Vector3 scythePosition = Scythe.transform.localPosition;
-                scythePosition.y = scytheY;
+                scythePosition.y = Mathf.Lerp(Scythe.transform.localPosition.y, -0.06295667f, Time.deltaTime * 10);
                 Scythe.transform.localPosition = scythePosition;
                 // This overrides the enable above, so the hitbox is off for the last half second.
                 SpecialHitbox.enabled = false;
@@ -71,23 +70,20 @@ public class SpecialScript : MonoBehaviour
                 float v = Input.GetAxisRaw("Vertical");
                 float h = Input.GetAxisRaw("Horizontal");
 
-                float newX = transform.position.x + Time.deltaTime * MovementSpeed * h;
                 Vector3 movedX = transform.position;
-                movedX.x = newX;
+                movedX.x += Time.deltaTime * MovementSpeed * h;
                 transform.position = movedX;
                 
-                float newZ = transform.position.z + Time.deltaTime * MovementSpeed * v;
                 Vector3 movedZ = transform.position;
-                movedZ.z = newZ;
+                movedZ.z += Time.deltaTime * MovementSpeed * v;
                 transform.position = movedZ;
             }
         }
 
         else
         {
-            float scytheY = Mathf.Lerp(Scythe.transform.localPosition.y, -0.8f, Time.deltaTime * 5);
             Vector3 scythePosition = Scythe.transform.localPosition;
-            scythePosition.y = scytheY;
+            scythePosition.y = Mathf.Lerp(Scythe.transform.localPosition.y, -0.8f, Time.deltaTime * 5);
             Scythe.transform.localPosition = scythePosition;
 
             Character.animation.CrossFade("specialPose");
