@@ -76,8 +76,6 @@ public class EnemyScript : MonoBehaviour {
 	{
 		if (!Dying)
 		{
-			Quaternion PlayerRotation;
-			float PlayerRotationSpeed;
 			if (!this.Launched)
 			{
 				// Grounded enemies stay at y 0, because the hit code tests y == 0 exactly to tell
@@ -89,8 +87,8 @@ public class EnemyScript : MonoBehaviour {
 				// left over after a launch, runs the hit-react branch below.
 				if (this.HitReactTimer == 0)
 				{
-					PlayerRotation = Quaternion.LookRotation(new Vector3(Player.transform.position.x, 0, Player.transform.position.z) - transform.position);
-					PlayerRotationSpeed = Mathf.Min(10 * Time.deltaTime, 1);
+					Quaternion PlayerRotation = Quaternion.LookRotation(new Vector3(Player.transform.position.x, 0, Player.transform.position.z) - transform.position);
+					float PlayerRotationSpeed = Mathf.Min(10 * Time.deltaTime, 1);
 					this.transform.rotation = Quaternion.Lerp(this.transform.rotation, PlayerRotation, PlayerRotationSpeed);
 					this.Distance = Vector3.Distance(this.Player.transform.position, this.transform.position);
 					// The state blocks are plain ifs in sequence, so a state switched on earlier

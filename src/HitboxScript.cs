@@ -15,7 +15,7 @@ public class HitboxScript : MonoBehaviour {
 		{
 			// Destroyed on its third Update; Scythe hitboxes never expire here.
 			if (Lifetime > 1)
-				UnityEngine.Object.Destroy(gameObject);
+				Destroy(gameObject);
 			Lifetime++;
 		}
 	}

@@ -19,8 +19,7 @@ public class SM_animRandomizer : MonoBehaviour
     {
         // The integer Range excludes its upper bound, so the index runs from 0 to Length - 1. An
         // empty animList makes the lookup throw.
-        float index = Mathf.Round(UnityEngine.Random.Range(0, animList.Length));
-        actualAnim = animList[(int)index];
+        actualAnim = animList[UnityEngine.Random.Range(0, animList.Length)];
         animation.Play(actualAnim.name);
         animation[actualAnim.name].speed = UnityEngine.Random.Range(minSpeed, maxSpeed);
     }
