@@ -245,13 +245,13 @@ public class IntroScript : MonoBehaviour
 		// grows by IntroSpeed per unit across five bands, which gives 5/6, and at twice that in
 		// the last band, which adds 2/6. That totals 7/6, so the fill is sure to reach 1 before
 		// the fade band.
-		if (ReadyKillTimer < 0.16666666666666666f) {
+		if (ReadyKillTimer < 1f / 6) {
 			ReadyBlood.fillAmount += Time.deltaTime * IntroSpeed;
 			
 			// Alpha rises at 9 per unit (6 × 1.5), so a letter is opaque after about 1/9 of a
 			// unit, inside its 1/6 band.
 			SetAlpha (R, R.color.a + Time.deltaTime * 6 * IntroSpeed * 1.5f);
-		} else if (ReadyKillTimer < 0.3333333333333333f) {
+		} else if (ReadyKillTimer < 2f / 6) {
 			ReadyBlood.fillAmount += Time.deltaTime * IntroSpeed;
 			
 			SetAlpha (E, E.color.a + Time.deltaTime * 6 * IntroSpeed * 1.5f);
@@ -259,11 +259,11 @@ public class IntroScript : MonoBehaviour
 			ReadyBlood.fillAmount += Time.deltaTime * IntroSpeed;
 			
 			SetAlpha (A, A.color.a + Time.deltaTime * 6 * IntroSpeed * 1.5f);
-		} else if (ReadyKillTimer < 0.6666666666666666f) {
+		} else if (ReadyKillTimer < 4f / 6) {
 			ReadyBlood.fillAmount += Time.deltaTime * IntroSpeed;
 			
 			SetAlpha (D, D.color.a + Time.deltaTime * 6 * IntroSpeed * 1.5f);
-		} else if (ReadyKillTimer < 0.8333333333333333f) {
+		} else if (ReadyKillTimer < 5f / 6) {
 			ReadyBlood.fillAmount += Time.deltaTime * IntroSpeed;
 			
 			SetAlpha (Y, Y.color.a + Time.deltaTime * 6 * IntroSpeed * 1.5f);

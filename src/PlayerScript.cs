@@ -846,7 +846,7 @@ public class PlayerScript : MonoBehaviour {
 		{
 			// The hit only counts when not dashing (DashTimer is 0) or after the first 0.37 s of a
 			// dash, which gives the dash a short window of invincibility.
-			if(DashTimer == 0 || DashTimer > 0.01f*37)
+			if(DashTimer == 0 || DashTimer > 0.37f)
 			{	//Pseudo Invincibility
 				if(other.tag == "EnemyHitbox")
 				{
