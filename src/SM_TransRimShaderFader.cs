@@ -4,16 +4,10 @@ using UnityEngine;
 [Serializable]
 public class SM_TransRimShaderFader : MonoBehaviour
 {
-    public float startStr;
-    public float speed;
+    public float startStr = 2f;
+    public float speed = 3f;
     float timeGoes;
     float currStr;
-    
-    public SM_TransRimShaderFader()
-    {
-        startStr = 2f;
-        speed = 3f;
-    }
 
     public virtual void Update()
     {

@@ -5,13 +5,11 @@ using UnityEngine;
 public class SM_UVScroller : MonoBehaviour
 {
     public int targetMaterialSlot;
-    public float speedY;
+    public float speedY = 0.5f;
     public float speedX;
     
     float timeWentX;
     float timeWentY;
-    
-    public SM_UVScroller() => speedY = 0.5f;
 
     public virtual void Start()
     {

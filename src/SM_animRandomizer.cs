@@ -6,14 +6,8 @@ public class SM_animRandomizer : MonoBehaviour
 {
     public AnimationClip[] animList;
     public AnimationClip actualAnim;
-    public float minSpeed;
-    public float maxSpeed;
-    
-    public SM_animRandomizer()
-    {
-        minSpeed = 0.7f;
-        maxSpeed = 1.5f;
-    }
+    public float minSpeed = 0.7f;
+    public float maxSpeed = 1.5f;
 
     public virtual void Start()
     {

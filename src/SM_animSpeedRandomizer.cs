@@ -4,14 +4,8 @@ using UnityEngine;
 [Serializable]
 public class SM_animSpeedRandomizer : MonoBehaviour
 {
-    public float minSpeed;
-    public float maxSpeed;
-    
-    public SM_animSpeedRandomizer()
-    {
-        minSpeed = 0.7f;
-        maxSpeed = 1.5f;
-    }
+    public float minSpeed = 0.7f;
+    public float maxSpeed = 1.5f;
 
     public virtual void Start()
     {

@@ -4,9 +4,7 @@ using UnityEngine;
 [Serializable]
 public class SM_destroyThisTimed : MonoBehaviour
 {
-    public float destroyTime;
-
-    public SM_destroyThisTimed() => destroyTime = 5f;
+    public float destroyTime = 5f;
 
     /// <summary>
     /// Destruction is scheduled once here, so later changes to destroyTime have no effect.
